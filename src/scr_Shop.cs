@@ -158,7 +158,7 @@ public class scr_Shop : MonoBehaviour
     /// </summary>
     public void TestUse(int i)
     {
-        skinsImPlayer[i_selectedSkin].SetActive(false);
+        foreach (GameObject skin in skinsImPlayer) skin.SetActive(false);
         skinsImPlayer[i].SetActive(true);
     }
 
