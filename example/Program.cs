@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 
 var scene = new GameScene();
 var seen = new Dictionary<string, string>();
