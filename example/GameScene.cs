@@ -114,8 +114,8 @@ public class GameScene
         string[] trigger = input.Split('>');
         if (float.TryParse(input, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
             for (int i = 0; i < seconds * 60; i++) Engine.Frame(1 / 60f);
-        else if (trigger.Length == 2 && GameObject.Find(trigger[0]) && GameObject.Find(trigger[1]))
-            GameObject.Find(trigger[1]).SendMessage("OnTriggerEnter", GameObject.Find(trigger[0]).GetComponent<Collider>());
+        else if (trigger.Length == 2 && GameObject.Find(trigger[1]) is GameObject target && GameObject.Find(trigger[0]) is GameObject other)
+            target.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
         else if (GameObject.Find(input)?.GetComponent<Button>() is Button button)
             button.onClick.Invoke();
         else
