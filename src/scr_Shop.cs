@@ -121,7 +121,7 @@ public class scr_Shop : MonoBehaviour
         // An owned skin is equipped and the shop closes, returning to the other canvas and camera.
         if (Bought(i))
         {
-            skinsImPlayer[i_selectedSkin].SetActive(false);
+            foreach (GameObject skin in skinsImPlayer) skin.SetActive(false);
             i_selectedSkin = i;
             skinsImPlayer[i_selectedSkin].SetActive(true);
             tr_parent.parent.gameObject.SetActive(false);
@@ -138,7 +138,7 @@ public class scr_Shop : MonoBehaviour
                 skins.Add(i);
 
                 scr_Perm.i_gems -= cost;
-                skinsImPlayer[i_selectedSkin].SetActive(false);
+                foreach (GameObject skin in skinsImPlayer) skin.SetActive(false);
                 i_selectedSkin = i;
                 skinsImPlayer[i_selectedSkin].SetActive(true);
                 scr_Game.ChangeCoins();

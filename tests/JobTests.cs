@@ -128,6 +128,7 @@ public class JobTests
         Assert.Equal(0, Printed("sound: unlock"));
 
         scr_Perm.i_gems = 800;
+        scene.Play("ShopCanvas/Try2");
         scene.Play("ShopCanvas/Skins/Buy(Clone)");
         Assert.Equal(1, Printed("sound: unlock"));
         Assert.Equal(new[] { 0, 1 }, scr_Shop.skins);
@@ -143,6 +144,7 @@ public class JobTests
         scr_Shop.skins.Add(2);
         scene.Play("Canvas/ShopButton");
         scene.Play("ShopCanvas/Left");
+        scene.Play("ShopCanvas/Try1");
         scene.Play("ShopCanvas/Skins/Buy(Clone)");
         Assert.Equal("Neon(Clone)", Seen("player wears"));
         Assert.Equal(2, scr_Shop.i_selectedSkin);
