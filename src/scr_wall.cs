@@ -4,7 +4,7 @@ public class scr_wall : MonoBehaviour
 {
     public float radius = 30;
     Transform tr;
-    Vector3 v30, v31;
+    Vector3 v3_right, v3_left;
     bool bl_hin;
     public float speed = 2.5f;
     public float moveDist = 5f;
@@ -16,10 +16,10 @@ public class scr_wall : MonoBehaviour
     {
         tr = transform;
         // The endpoints lie moveDist/2 either side of the starting x. The default of 5 gives ±2.5.
-        v30 = tr.position;
-        v31 = v30;
-        v31.x -= moveDist / 2;
-        v30.x += moveDist / 2;
+        v3_right = tr.position;
+        v3_left = v3_right;
+        v3_left.x -= moveDist / 2;
+        v3_right.x += moveDist / 2;
     }
 
     // Update is called once per frame
@@ -29,13 +29,13 @@ public class scr_wall : MonoBehaviour
         {
             // Lerp only eases toward the target and never quite reaches it. The 0.25 margin flips
             // direction before that point.
-            tr.position = Vector3.Lerp(tr.position, v30, speed * Time.deltaTime);
-            if (tr.position.x >= v30.x - .25f) bl_hin = false;
+            tr.position = Vector3.Lerp(tr.position, v3_right, speed * Time.deltaTime);
+            if (tr.position.x >= v3_right.x - .25f) bl_hin = false;
         }
         else
         {
-            tr.position = Vector3.Lerp(tr.position, v31, speed * Time.deltaTime);
-            if (tr.position.x <= v31.x + .25f) bl_hin = true;
+            tr.position = Vector3.Lerp(tr.position, v3_left, speed * Time.deltaTime);
+            if (tr.position.x <= v3_left.x + .25f) bl_hin = true;
         }
     }
 
