@@ -36,16 +36,16 @@ public class scr_Shop : MonoBehaviour
     private void Start()
     {
         // Skin 0 is always owned, so a default skin is always selectable even with no purchases.
-        bool a = false;
+        bool ownsDefaultSkin = false;
         foreach (int item in skins)
         { 
             if (item == 0)
             {
-                a = true;
+                ownsDefaultSkin = true;
                 break; 
             }
         }
-        if (!a) skins.Add(0);
+        if (!ownsDefaultSkin) skins.Add(0);
 
         BuildShop();
         // OnEnable has already run before Start, so this hide does not trigger the refresh in
@@ -75,11 +75,11 @@ public class scr_Shop : MonoBehaviour
             shopButton[i].transform.localPosition = new Vector3(0, -240, 0);
             shopButton[i].SetActive(false);
 
-            Button temp = shopButton[i].GetComponent<Button>();
+            Button button = shopButton[i].GetComponent<Button>();
             // A per-iteration copy of i, because a for-loop variable is shared by every listener
             // closure.
             int t = i;
-            temp.onClick.AddListener(delegate { BuyOrSelect(t, temp.gameObject); });
+            button.onClick.AddListener(delegate { BuyOrSelect(t, button.gameObject); });
 
 
             skinsImPlayer[i] = Instantiate(pref_skins[i]);
