@@ -8,13 +8,13 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test per job of the game, each from a clean state in the start's scene.</summary>
-public class JobTests
+/// <summary>One test per feature of the game, each from a clean state in the start's scene.</summary>
+public class GameTests
 {
     readonly GameScene scene;
     readonly StringWriter output = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         Console.SetOut(output);
         PlayerPrefs.DeleteAll();
@@ -88,7 +88,7 @@ public class JobTests
     {
         Assert.False(Shown("ShopCanvas"));
         Assert.Equal(new[] { 0 }, scr_Shop.skins);
-        Assert.Equal(new[] { "Classic(Clone)", "Gold(Clone)", "Neon(Clone)" }, Enumerable.Range(0, 3).Select(i => scene.Player.transform.GetChild(i).gameObject.name));
+        Assert.Equal(new[] { "Classic(Clone)", "Gold(Clone)", "Neon(Clone)" }, Enumerable.Range(0, GameScene.SkinNames.Length).Select(i => scene.Player.transform.GetChild(i).gameObject.name));
         Assert.Equal("Classic(Clone)", Seen("player wears"));
         scene.Play("Canvas/ShopButton");
         Assert.Equal("Classic, button: 选择", Seen("shop page"));
